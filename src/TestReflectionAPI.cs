@@ -13,7 +13,6 @@ namespace MyReflection
             // destPath is joined without a separator, so it must end with one: "C:\out\" gives
             // "C:\out\CustomInfoXML.xml".
             string strXMLPath = destPath + "CustomInfoXML.xml";
-            XmlDocument myXMLDoc = new XmlDocument();
             XmlTextWriter writer = new XmlTextWriter(strXMLPath, System.Text.Encoding.UTF8);
 
             writer.Formatting = Formatting.Indented;
