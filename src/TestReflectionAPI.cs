@@ -56,7 +56,7 @@ namespace MyReflection
                         {
 
                             writer.WriteStartElement("attribute");
-                            writer.WriteAttributeString("name", myPropInfo.Name.ToString());
+                            writer.WriteAttributeString("name", myPropInfo.Name);
                             writer.WriteAttributeString("type", myPropInfo.PropertyType.ToString());
                             writer.WriteAttributeString("declaringtype", myPropInfo.DeclaringType.ToString());
 
